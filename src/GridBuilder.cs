@@ -108,7 +108,7 @@ namespace ImportGrids
         /// - 평면뷰: 좌/우/앞/뒤 참조 평면
         /// - 입면뷰: 하단/상단(Z) 참조 평면
         /// </summary>
-        private static void CreateLevelDimensionAnnotationsAllViews(Autodesk.Revit.DB.Document doc, ImportInstance dwg, Autodesk.Revit.DB.View anyView)
+        public static void CreateLevelDimensionAnnotationsAllViews(Autodesk.Revit.DB.Document doc, ImportInstance dwg, Autodesk.Revit.DB.View anyView)
         {
             try
             {
