@@ -153,18 +153,18 @@ namespace ImportGrids
                 if (viewPlan != null)
                 {
                     // Plan planes are drawn at Z = 0, whatever minZ is.
-                    CreateRefPlaneAndTextNote(doc, new XYZ(minX, minY - off, 0), new XYZ(minX, maxY + off, 0), XYZ.BasisZ, viewPlan, StringTable.GetString100(), 0);
-                    CreateRefPlaneAndTextNote(doc, new XYZ(maxX, minY - off, 0), new XYZ(maxX, maxY + off, 0), XYZ.BasisZ, viewPlan, StringTable.GetString101(), 2);
-                    CreateRefPlaneAndTextNote(doc, new XYZ(minX - off, minY, 0), new XYZ(maxX + off, minY, 0), XYZ.BasisZ, viewPlan, StringTable.GetString102(), 3);
-                    CreateRefPlaneAndTextNote(doc, new XYZ(minX - off, maxY, 0), new XYZ(maxX + off, maxY, 0), XYZ.BasisZ, viewPlan, StringTable.GetString103(), 5);
+                    CreateReferencePlane(doc, new XYZ(minX, minY - off, 0), new XYZ(minX, maxY + off, 0), XYZ.BasisZ, viewPlan, StringTable.GetString100(), 0);
+                    CreateReferencePlane(doc, new XYZ(maxX, minY - off, 0), new XYZ(maxX, maxY + off, 0), XYZ.BasisZ, viewPlan, StringTable.GetString101(), 2);
+                    CreateReferencePlane(doc, new XYZ(minX - off, minY, 0), new XYZ(maxX + off, minY, 0), XYZ.BasisZ, viewPlan, StringTable.GetString102(), 3);
+                    CreateReferencePlane(doc, new XYZ(minX - off, maxY, 0), new XYZ(maxX + off, maxY, 0), XYZ.BasisZ, viewPlan, StringTable.GetString103(), 5);
                 }
 
                 // Bottom and top planes are made only when the height is at least 0.003. They lie
                 // in the Y = 0 plane.
                 if (viewElevation != null && (maxZ - minZ) >= 0.003)
                 {
-                    CreateRefPlaneAndTextNote(doc, new XYZ(minX - off, 0, minZ), new XYZ(maxX + off, 0, minZ), XYZ.BasisY, viewElevation, StringTable.GetString104(), 6);
-                    CreateRefPlaneAndTextNote(doc, new XYZ(minX - off, 0, maxZ), new XYZ(maxX + off, 0, maxZ), XYZ.BasisY, viewElevation, StringTable.GetString105(), 8);
+                    CreateReferencePlane(doc, new XYZ(minX - off, 0, minZ), new XYZ(maxX + off, 0, minZ), XYZ.BasisY, viewElevation, StringTable.GetString104(), 6);
+                    CreateReferencePlane(doc, new XYZ(minX - off, 0, maxZ), new XYZ(maxX + off, 0, maxZ), XYZ.BasisY, viewElevation, StringTable.GetString105(), 8);
                 }
             }
             catch
@@ -173,14 +173,14 @@ namespace ImportGrids
             }
         }
 
-        private static void CreateRefPlaneAndTextNote(
+        private static void CreateReferencePlane(
             Autodesk.Revit.DB.Document doc,
             XYZ p0,
             XYZ p1,
             XYZ normal,
             View hostView,
             string name,
-            int paramSubMonth)
+            int referenceType)
         {
             // Each plane fails on its own, so one failure does not stop the others.
             try
@@ -190,12 +190,12 @@ namespace ImportGrids
                 {
                     refPlane.Name = name;
 
-                    var pNote = refPlane.get_Parameter(BuiltInParameter.ELEM_REFERENCE_NAME);
+                    var referenceParam = refPlane.get_Parameter(BuiltInParameter.ELEM_REFERENCE_NAME);
                     // The value is written only when the parameter exists and is writable.
-                    if (pNote != null 
-                        && !pNote.IsReadOnly)
+                    if (referenceParam != null 
+                        && !referenceParam.IsReadOnly)
                     {
-                        pNote.Set(paramSubMonth);
+                        referenceParam.Set(referenceType);
                     }
                 }
             }
