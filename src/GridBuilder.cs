@@ -65,7 +65,7 @@ namespace ImportGrids
 
             // This folder is put at index 0 so it is searched before the fixed folders. It is
             // added only if it is set and exists.
-            var appFamilyDir = string.IsNullOrWhiteSpace(app.FamilyTemplatePath) ? null : app.FamilyTemplatePath;
+            var appFamilyDir = app.FamilyTemplatePath;
             if (!string.IsNullOrWhiteSpace(appFamilyDir) && Directory.Exists(appFamilyDir))
                 candidateDirs.Insert(0, appFamilyDir);
 
